@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class BackToTitle : MonoBehaviour {
+
+    // Update is called once per frame
+    void Update () {
+        if (Input.GetKeyDown (KeyCode.Escape)) {
+            GameStateChanger.toLoad ();
+        }
+    }
+}
