@@ -16,6 +16,7 @@ public class PanpareParticle : MonoBehaviour {
         foreach (var particle in _ps) {
             particle.gameObject.SetActive (false);
         }
+        GameManager.addGameStateListener (a => playParticles (), s => s == AppConst.GAMESTATE.CLEAR && !_playerSc.GetComponentInParent<CharacterBehaviour> ().isDead).AddTo (gameObject);
     }
 
     public void playParticles () {

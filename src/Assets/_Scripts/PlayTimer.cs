@@ -13,6 +13,7 @@ public class PlayTimer : MonoBehaviour {
     }
 
     private void Start () {
+        GameManager.addGameStateListener (a => startTimer (), s => s == AppConst.GAMESTATE.PLAY).AddTo (gameObject);
         gameObject.SetActive (false);
         _text.text = string.Empty;
     }

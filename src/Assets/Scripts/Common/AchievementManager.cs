@@ -81,7 +81,7 @@ public static class AchievementManager {
 	static void resetSingleGameProgresses(AppConst.GAMESTATE a) {
 		resetProgress(9);
 
-		isFirstBlood = false;
+		isFirstBlood = true;
 		revengeTarget = null;
 	}
 	
@@ -90,7 +90,7 @@ public static class AchievementManager {
 		File.WriteAllText(ACHIEVEMENT_PATH,JsonUtility.ToJson(tempAchievement,false));	
 	}
 	
-	public static void progressAchievement(int achievementIndex,int amount,bool isIncreament = true) {
+	public static void progressAchievement(int achievementIndex,int amount = 1,bool isIncreament = true) {
 		if (isUnlocked(achievementIndex)) return;
 
 		if (isIncreament) {

@@ -17,6 +17,7 @@ public class GameManager : MonoBehaviour {
             return ;
         }
         DontDestroyOnLoad(this.gameObject);
+        addOnLoad ();
         LeanTween.init(1000);
         Observable.Interval (TimeSpan.FromSeconds (20)).Subscribe (_ => {
             CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.Save ();

@@ -1,0 +1,5 @@
+// Missing game class, written from its callers: marks the debris cluster prefab.
+using UnityEngine;
+
+public class ClusterLifecycle : MonoBehaviour {
+}

@@ -1,0 +1,4 @@
+// Missing game interface, written from its callers.
+public interface ISkinIndexRetrievable {
+    int getSkinIndex ();
+}

@@ -1,0 +1,15 @@
+// Missing game class, written from its callers: the background's glitter effect.
+using UnityEngine;
+
+public class BackgroundAnimation : MonoBehaviour {
+    ParticleSystem _smallGlitter;
+
+    void Awake () {
+        _smallGlitter = transform.Find ("SmallGlitter").GetComponent<ParticleSystem> ();
+    }
+
+    public void forceSmallGlitterAtPos (Vector3 pos) {
+        _smallGlitter.transform.position = pos;
+        _smallGlitter.Play ();
+    }
+}
