@@ -41,7 +41,6 @@ namespace UnityEngine
         }
 
         public void SetPosition(int index, Vector3 position) { _positions[index] = position; }
-        public Vector3 GetPosition(int index) { return _positions[index]; }
     }
 
     public class ParticleSystem : Component

@@ -178,7 +178,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize = 5f;
-        public bool orthographic = true;
 
         public float aspect { get { return (float)Screen.width / Screen.height; } }
 

@@ -78,13 +78,6 @@ namespace UnityEngine
             float m = (float)Math.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
             return new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m);
         }
-
-        public Vector3 eulerAngles {
-            get {
-                double angle = Math.Atan2(2 * (w * z + x * y), 1 - 2 * (y * y + z * z)) * Mathf.Rad2Deg;
-                return new Vector3(0f, 0f, (float)(angle < 0 ? angle + 360 : angle));
-            }
-        }
     }
 
     public struct Color

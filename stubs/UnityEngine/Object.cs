@@ -15,8 +15,6 @@ namespace UnityEngine
 
         public virtual string name { get { return _name; } set { _name = value; } }
 
-        public int GetInstanceID() { return _id; }
-
         public static bool operator ==(Object a, Object b)
         {
             bool aNull = a is null || a._destroyed;
@@ -69,7 +67,6 @@ namespace UnityEngine
         [NonSerialized] internal bool _activeSelf = true;
         [NonSerialized] internal bool _kept;
         public int layer;
-        public string tag = "Untagged";
 
         public GameObject() : this("New Game Object") { }
 
@@ -177,7 +174,6 @@ namespace UnityEngine
         public GameObject gameObject { get { return _gameObject; } }
         public Transform transform { get { return _gameObject.transform; } }
         public override string name { get { return _gameObject.name; } set { _gameObject.name = value; } }
-        public string tag { get { return _gameObject.tag; } }
 
         public T GetComponent<T>() { return _gameObject.GetComponent<T>(); }
         public Component GetComponent(Type type) { return _gameObject.GetComponent(type); }
@@ -225,7 +221,7 @@ namespace UnityEngine
         public static T CreateInstance<T>() where T : ScriptableObject, new() { return new T(); }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         [NonSerialized] internal Transform _parent;
         [NonSerialized] internal List<Transform> _children = new List<Transform>();
@@ -248,9 +244,6 @@ namespace UnityEngine
             }
         }
 
-        public int childCount { get { return _children.Count; } }
-        public Transform GetChild(int index) { return _children[index]; }
-
         public void SetParent(Transform newParent, bool worldPositionStays = true)
         {
             bool wasActive = _gameObject.activeInHierarchy;
@@ -271,14 +264,11 @@ namespace UnityEngine
             }
             return t;
         }
-
-        public IEnumerator GetEnumerator() { return _children.ToArray().GetEnumerator(); }
     }
 
     public class RectTransform : Transform
     {
         public Vector2 anchoredPosition;
-        public Vector2 sizeDelta;
     }
 
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
