@@ -89,6 +89,7 @@ public static class CurrencyManager {
 
             isReadyToAdvance = true;
             coin -= goal;
+            ObscuredPrefs.SetInt("gameCurrency",coin);
             rank ++;
             return true;
         }
