@@ -70,6 +70,14 @@ public abstract class GameTest
         return Resources.FindObjectsOfTypeAll<GravityAffectee>().Where(d => d.gameObject.activeInHierarchy).ToArray();
     }
 
+    // what PlanetDamage does to a character it touches
+    protected static void kill(CharacterBehaviour cb, CharacterBehaviour by = null)
+    {
+        var h = cb.GetComponent<IHurtable>();
+        h.setKiller(by);
+        h.getHurt(float.PositiveInfinity);
+    }
+
     // drops one pooled debris on the character, as if it flew into it
     protected static void feed(CharacterBehaviour cb, int count)
     {

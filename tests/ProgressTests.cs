@@ -14,14 +14,6 @@ using CM = CurrencyManager;
 
 public abstract class ProgressBase : GameTest
 {
-    // what PlanetDamage does to a character it touches
-    protected static void kill(CharacterBehaviour c, CharacterBehaviour by = null)
-    {
-        var h = c.GetComponent<IHurtable>();
-        h.setKiller(by);
-        h.getHurt(float.PositiveInfinity);
-    }
-
     protected static string data(string file) { return Path.Combine(Application.persistentDataPath, file); }
 
     protected static JsonElement json(string file, string array)

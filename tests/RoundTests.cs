@@ -32,13 +32,6 @@ public abstract class RoundTest : GameTest
         StandIn.Frame();
     }
 
-    protected static void kill(CharacterBehaviour cb, CharacterBehaviour by = null)
-    {
-        var h = cb.GetComponent<IHurtable>();
-        h.setKiller(by);
-        h.getHurt(float.PositiveInfinity);
-    }
-
     // keeps c at a spot for frames of 0.05 s
     protected static void hold(Component c, Vector3 at, float seconds)
     {
