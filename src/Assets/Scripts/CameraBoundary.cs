@@ -1,4 +1,3 @@
-// Missing game class, written from its callers: keeps the camera inside the background.
 using UnityEngine;
 
 public class CameraBoundary : MonoBehaviour {

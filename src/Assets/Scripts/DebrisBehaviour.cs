@@ -1,4 +1,3 @@
-// Missing game class, written from its callers: remembers the cluster a debris was spawned in.
 using UnityEngine;
 
 public class DebrisBehaviour : MonoBehaviour {

@@ -1,4 +1,3 @@
-// Missing game class, written from its callers: the blinking "get out of the cloud" warning.
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,3 @@
-// Missing game class, written from its callers: a piece of debris that a character draws in.
 using UnityEngine;
 
 public class GravityAffectee : MonoBehaviour {

@@ -1,4 +1,3 @@
-// Missing game class, written from its callers: one leaderboard line.
 using UnityEngine;
 using UnityEngine.UI;
 

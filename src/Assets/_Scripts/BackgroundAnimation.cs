@@ -1,4 +1,3 @@
-// Missing game class, written from its callers: the background's glitter effect.
 using UnityEngine;
 
 public class BackgroundAnimation : MonoBehaviour {

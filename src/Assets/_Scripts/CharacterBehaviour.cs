@@ -1,4 +1,3 @@
-// Missing game class, written from its callers: the base of the player and of every enemy.
 using System;
 using UniRx;
 using UnityEngine;

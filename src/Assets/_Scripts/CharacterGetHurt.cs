@@ -1,4 +1,3 @@
-// Missing game class, written from its callers: a character's hit points.
 using UnityEngine;
 
 public class CharacterGetHurt : MonoBehaviour, IHurtable {

@@ -1,4 +1,3 @@
-// Missing game class, written from its callers: indices into AchievementManager.achievements.
 public static class Achievement {
     public static class Type {
         public const int WIN = 0;

@@ -1,4 +1,3 @@
-// Missing game class, written from its callers: music, sound effects and haptics.
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-// Missing game class, written from its callers: the prefabs, by name.
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-// Missing game class, written from its callers: the sprites, by name.
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-// Missing game class, written from its callers: a character's orbiting planets.
 using System;
 using System.Collections.Generic;
 using Lean.Pool;

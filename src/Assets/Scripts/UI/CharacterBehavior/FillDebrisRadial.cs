@@ -1,4 +1,3 @@
-// Missing game class, written from its callers: the radial bar of collected debris.
 using UnityEngine;
 using UnityEngine.UI;
 

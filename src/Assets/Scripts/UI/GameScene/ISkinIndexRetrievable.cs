@@ -1,4 +1,3 @@
-// Missing game interface, written from its callers.
 public interface ISkinIndexRetrievable {
     int getSkinIndex ();
 }

@@ -1,4 +1,3 @@
-// Missing game class, written from its callers: previews skins on the player and keeps the chosen one.
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-// Missing game class, written from its callers: the popup holding the quit dialog.
 using UnityEngine;
 
 public class DailyPopup : MonoBehaviour {

@@ -1,4 +1,3 @@
-// Missing game class, written from its callers: the no-ads button.
 using UnityEngine;
 
 public class NoAdsButtonAction : MonoBehaviour {

@@ -1,4 +1,3 @@
-// Missing game class, written from its neighbours: the title screen's Play button.
 using UnityEngine;
 
 public class PlayButtonActions : BaseButtonActions {

@@ -1,4 +1,3 @@
-// Missing game class, written from its callers: the spin panel of the double-coin reward.
 using UnityEngine;
 
 namespace SPIN {
