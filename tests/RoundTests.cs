@@ -146,6 +146,9 @@ public class RoundTests : RoundTest
         float h = cam.orthographicSize;
         Assert.Equal(90f - h * 1080 / 1920, cam.transform.position.x, 2);
         Assert.Equal(h - 90f, cam.transform.position.y, 2);
+        kill(player, enemy(1));
+        StandIn.Run(1.6f);
+        Assert.Equal(6f, cam.orthographicSize, 0);
     }
 
     [Fact]

@@ -40,12 +40,16 @@ public class SatelliteController : MonoBehaviour {
         notifyCount ();
     }
 
+    // the whole character dies: its planets go without a count change
     public void die () {
+        var notify = onPlanetCountChange;
+        onPlanetCountChange = null;
         foreach (var planet in _orbits.ToArray ()) {
             if (planet != null) {
                 killPlanet (planet);
             }
         }
+        onPlanetCountChange = notify;
     }
 
     public void toggleColliders (bool isOn) {
