@@ -126,7 +126,7 @@ public static class Scenes
         make("SmallGlitter", bg.transform, typeof(ParticleSystem));
 
         character("PlayerUFO", 17, _colors[0], true, Vector3.zero);
-        var spots = new[] { new Vector3(-20f, 15f, 0f), new Vector3(22f, 10f, 0f), new Vector3(0f, -25f, 0f) };
+        var spots = new[] { new Vector3(-20f, 15f, 0f), new Vector3(22f, 10f, 0f), new Vector3(0f, -12f, 0f) };
         for (int i = 1; i < 4; i++) character("Enemy" + i, 17 + i, _colors[i], false, spots[i - 1]);
 
         make("KingCrown", null, typeof(SpriteRenderer));

@@ -78,6 +78,18 @@ public abstract class GameTest
         h.getHurt(float.PositiveInfinity);
     }
 
+    protected static SatelliteController sc(CharacterBehaviour cb) { return cb.GetComponentInChildren<SatelliteController>(); }
+
+    protected static Transform planet(CharacterBehaviour cb) { return cb.GetComponentInChildren<PlanetDamage>().transform; }
+
+    // moves `by` so that its first planet lies on the victim, whose own planets are switched off
+    protected static void strike(CharacterBehaviour by, Component victim, bool shield = true)
+    {
+        if (shield) sc(victim.GetComponent<CharacterBehaviour>()).toggleColliders(false);
+        by.transform.position += victim.transform.position - planet(by).position;
+        StandIn.Frame();
+    }
+
     // drops one pooled debris on the character, as if it flew into it
     protected static void feed(CharacterBehaviour cb, int count)
     {

@@ -207,7 +207,12 @@ public class ProgressTests : ProgressBase
         Assert.Same(SomeUtils.waitForSeconds(0.7f), SomeUtils.waitForSeconds(0.7f));
         Assert.DoesNotContain(player.GetComponent<SpriteRenderer>(), player.GetComponentsInChildrenWithoutSelf<SpriteRenderer>());
         Assert.Equal(2.5, SomeUtils.getTimeSpanFromMilliseconds(2500).TotalSeconds);
-        GameStateChanger.toClear();
+        kill(enemy(1));
+        kill(enemy(2));
+        strike(player, enemy(3));
+        Assert.True(enemy(3).isDead);
+        StandIn.Run(2.1f);
+        Assert.Equal(AppConst.GAMESTATE.CLEAR, GameManager.instance.gameState.Value);
         Assert.All(any<Camera>("ParticleCamera").GetComponentsInChildren<ParticleSystem>(true), p => Assert.True(p.gameObject.activeSelf && p.isPlaying));
         Assert.True(AM.isUnlocked(Achievement.Type.WIN) && AM.isUnlocked(Achievement.Type.PERFECT_WIN));
     }

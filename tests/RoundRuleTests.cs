@@ -6,18 +6,16 @@ using S = AppConst.GAMESTATE;
 public class RoundRuleTests : RoundTest
 {
     [Fact]
-    public void massTracker_lastCharacterClears()
+    public void massTracker_lastDeathAloneClearsAfterSlowMotion()
     {
         bootAndPlay();
         var mt = MassTracker.instance;
         kill(enemy(1));
         Assert.Equal(0, mt.characterDies(enemy(1)));
         kill(enemy(2));
-        kill(enemy(3));
-        Assert.Equal("", score("Score3", "Name"));
         Assert.Equal(S.PLAY, state);
-        feed(player, 13);
-        Assert.Equal("40", score("Score1", "Mass"));
+        Assert.Equal(1f, Time.timeScale);
+        kill(enemy(3));
         Assert.Equal("", score("Score2", "Mass"));
         Assert.Equal(0.1f, Time.timeScale);
         Assert.True(mt.isLast());

@@ -20,18 +20,6 @@ public abstract class RoundTest : GameTest
 
     protected static Text killName { get { return text("KillMessage").transform.Find("Name").GetComponent<Text>(); } }
 
-    protected static SatelliteController sc(CharacterBehaviour cb) { return cb.GetComponentInChildren<SatelliteController>(); }
-
-    protected static Transform planet(CharacterBehaviour cb) { return cb.GetComponentInChildren<PlanetDamage>().transform; }
-
-    // moves `by` so that its first planet lies on the victim, whose own planets are switched off
-    protected static void strike(CharacterBehaviour by, Component victim, bool shield = true)
-    {
-        if (shield) sc(victim.GetComponent<CharacterBehaviour>()).toggleColliders(false);
-        by.transform.position += victim.transform.position - planet(by).position;
-        StandIn.Frame();
-    }
-
     // keeps c at a spot for frames of 0.05 s
     protected static void hold(Component c, Vector3 at, float seconds)
     {
@@ -214,6 +202,8 @@ public class RoundTests : RoundTest
         Assert.Equal("40", score("Score2", "Mass"));
         Assert.Equal("1", score("PlayerScore", "Rank"));
         Assert.Equal(player.transform.position + new Vector3(0f, 3.5f, 0f), crown.position);
+        kill(enemy(2));
+        Assert.Equal("20", score("Score2", "Mass"));
     }
 
     [Fact]
@@ -236,8 +226,9 @@ public class RoundTests : RoundTest
     [Fact]
     public void job11_timer_countsDown()
     {
-        bootAndPlay();
-        find<OuterEdge>("OuterEdge").StopAllCoroutines();
+        boot();
+        player.transform.position = new Vector3(0f, 8f, 0f);
+        click("PlayButton");
         var t = text("PlayTimer");
         StandIn.Run(1.5f, 0.05f);
         Assert.Equal("59", t.text);
@@ -250,5 +241,8 @@ public class RoundTests : RoundTest
         StandIn.Run(9f, 0.05f);
         Assert.Equal("Fight to death!", t.text);
         Assert.Equal(S.PLAY, state);
+        StandIn.Run(3f, 0.05f);
+        Assert.Equal(15f, CameraBoundary.mainCam.orthographicSize, 1);
+        Assert.Equal("intense", AudioManager.instance.GetComponents<AudioSource>()[0].clip.name);
     }
 }

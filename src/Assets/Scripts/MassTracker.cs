@@ -141,8 +141,11 @@ public class MassTracker : MonoBehaviour
         {
             _resultDisplay.Add(new KeyValuePair<CharacterBehaviour, int>(from, _massDictionary[from]));
             retVal = _massDictionary[from];
-            _massDictionary[from] = _massDictionary[from];
             _massDictionary.Remove(from);
+            if (!from.isPlayer)
+            {
+                updateLeaderboard(default(DictionaryReplaceEvent<CharacterBehaviour, int>));
+            }
         }
         else
         {
