@@ -34,22 +34,17 @@ public class SatelliteController : MonoBehaviour {
     }
 
     public void killPlanet (PlanetDie planet) {
-        planet.spawnDebris (6);
-        LeanPool.Despawn (planet.gameObject);
-        _orbits[_orbits.IndexOf (planet)] = null;
+        removePlanet (planet);
         notifyCount ();
     }
 
     // the whole character dies: its planets go without a count change
     public void die () {
-        var notify = onPlanetCountChange;
-        onPlanetCountChange = null;
         foreach (var planet in _orbits.ToArray ()) {
             if (planet != null) {
-                killPlanet (planet);
+                removePlanet (planet);
             }
         }
-        onPlanetCountChange = notify;
     }
 
     public void toggleColliders (bool isOn) {
@@ -73,6 +68,12 @@ public class SatelliteController : MonoBehaviour {
     // a locked skin (only previewed) gives its planets nothing
     public void hasSpecialPlanets (int skinIndex, bool isUnlocked) {
         _skinIndex = isUnlocked ? skinIndex : 0;
+    }
+
+    void removePlanet (PlanetDie planet) {
+        planet.spawnDebris (6);
+        LeanPool.Despawn (planet.gameObject);
+        _orbits[_orbits.IndexOf (planet)] = null;
     }
 
     void notifyCount () {
