@@ -48,6 +48,8 @@ public class ProgressTests : ProgressBase
         Assert.Equal((1, 1, 115), (CM.coin, CM.rank, CM.goal));
         Assert.Equal((1, 1, 115), (ObscuredPrefs.GetInt("gameCurrency", 0), ObscuredPrefs.GetInt("rankkk", 0), ObscuredPrefs.GetInt("rankProgressGoal", 0)));
         Assert.Equal(AppConst.RANKS.KEYS[1], CM.getRankKey());
+        while (CM.rank < 13) CM.addCurrency(CM.goal);
+        Assert.Equal((AppConst.RANKS.KEYS[11], AppConst.RANKS.KEYS[11]), (CM.getRankKey(), CM.getPrevRankKey()));
     }
 
     [Fact]

@@ -25,6 +25,28 @@ public class RoundRuleTests : RoundTest
         Assert.Equal(S.CLEAR, state);
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal(new CharacterBehaviour[] { enemy(1), enemy(2), enemy(3), player }, mt.getSortedList().Select(p => p.Key));
+        feed(player, 13);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal(4, mt.getSortedList().Count);
+    }
+
+    [Fact]
+    public void pauseThenResume_roundGoesOnOnce()
+    {
+        bootAndPlay();
+        float t0 = Time.time;
+        kill(enemy(1));
+        StandIn.Run(1.4f, 0.05f);
+        var old = activeDebris();
+        GameStateChanger.toPause();
+        GameStateChanger.toPlay();
+        StandIn.Run(1.2f, 0.05f);
+        Assert.Equal(3, activeDebris().Except(old).Count());
+        Assert.Equal(new[] { enemy(1) }, MassTracker.instance.getSortedList().Select(p => p.Key));
+        Assert.Equal(1, sc(player).getPlanetCount());
+        Assert.Equal("58", text("PlayTimer").text);
+        float u = 1f - (Time.time - t0) / 100f;
+        Assert.Equal(130f - 122f * (1f - u * u * u), find<CircleCollider2D>("OuterEdge").radius, 0);
     }
 
     [Fact]

@@ -14,6 +14,7 @@ public class MassTracker : MonoBehaviour
     // for crown
     private Transform _firstPlaceCrown;
     private Transform _firstPlaceCharacter;
+    private bool _isClearing = false;
 
     void Awake()
     {
@@ -67,7 +68,7 @@ public class MassTracker : MonoBehaviour
             }
         }
 
-        if (activeDisplays <= 1)
+        if (activeDisplays <= 1 && !_isClearing)
         {
             if (_resultDisplay.Count < 12)
             {
@@ -80,6 +81,7 @@ public class MassTracker : MonoBehaviour
 
     private void toClear()
     {
+        _isClearing = true;
         Time.timeScale = 0.1f;
         Time.fixedDeltaTime = 0.1f * 0.016666667f;
         Camera.main.GetComponent<MoveCameraWithTouch>().stopShake();
@@ -109,6 +111,7 @@ public class MassTracker : MonoBehaviour
 
     private void followFirstPlace(AppConst.GAMESTATE a)
     {
+        if (_firstPlaceCrown.gameObject.activeSelf) return;
         _resultDisplay.Clear();
 
         this._firstPlaceCrown.gameObject.SetActive(true);
@@ -119,7 +122,7 @@ public class MassTracker : MonoBehaviour
     {
         for (;;)
         {
-            _firstPlaceCrown.position = _firstPlaceCharacter.position + new Vector3(0, 3.5f, 0);
+            if (_firstPlaceCharacter != null) _firstPlaceCrown.position = _firstPlaceCharacter.position + new Vector3(0, 3.5f, 0);
             yield return null;
         }
     }

@@ -41,7 +41,7 @@ public class OuterEdge : MonoBehaviour {
 
     private void shrinkUponPlay (AppConst.GAMESTATE state) {
         if (state == AppConst.GAMESTATE.PLAY) {
-            LeanTween.value (this.gameObject, 130, 8, 100).setEaseOutCubic ().setOnUpdate (resizeRadius);
+            if (!LeanTween.isTweening (this.gameObject)) LeanTween.value (this.gameObject, 130, 8, 100).setEaseOutCubic ().setOnUpdate (resizeRadius);
             StartCoroutine (deathTimerCoroutine ());
         } else {
             StopAllCoroutines ();

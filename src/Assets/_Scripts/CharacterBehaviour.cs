@@ -14,6 +14,7 @@ public class CharacterBehaviour : MonoBehaviour {
     protected SatelliteController _sc;
     protected CircleCollider2D _collider;
     protected CharacterBehaviour _killer;
+    private bool _hasPlayed = false;
 
     public virtual Color signatureColor {
         get {
@@ -39,7 +40,8 @@ public class CharacterBehaviour : MonoBehaviour {
     }
 
     public void onPlay (AppConst.GAMESTATE state) {
-        if (state == AppConst.GAMESTATE.PLAY) {
+        if (state == AppConst.GAMESTATE.PLAY && !_hasPlayed) {
+            _hasPlayed = true;
             _sc.addSatellite (false);
             setSizeAndSpeed (20);
         }

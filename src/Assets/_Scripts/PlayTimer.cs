@@ -13,7 +13,7 @@ public class PlayTimer : MonoBehaviour {
     }
 
     private void Start () {
-        GameManager.addGameStateListener (a => startTimer (), s => s == AppConst.GAMESTATE.PLAY).AddTo (gameObject);
+        GameManager.addGameStateListener (a => startTimer (), s => s == AppConst.GAMESTATE.PLAY && !gameObject.activeSelf).AddTo (gameObject);
         gameObject.SetActive (false);
         _text.text = string.Empty;
     }

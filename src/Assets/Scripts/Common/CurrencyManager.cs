@@ -106,11 +106,11 @@ public static class CurrencyManager {
 
 
     public static string getRankKey() {
-        return AppConst.RANKS.KEYS[rank];
+        return AppConst.RANKS.KEYS[Mathf.Min(rank, AppConst.RANKS.KEYS.Length - 1)];
     }
 
     public static string getPrevRankKey() {
-        return AppConst.RANKS.KEYS[Mathf.Max(0,rank-1)];
+        return AppConst.RANKS.KEYS[Mathf.Min(Mathf.Max(0,rank-1), AppConst.RANKS.KEYS.Length - 1)];
     }
 
     public static void resetOnEveryGame(AppConst.GAMESTATE state) {

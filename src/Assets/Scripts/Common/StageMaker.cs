@@ -60,6 +60,7 @@ public class StageMaker : MonoBehaviour {
 
     void setPlayed(AppConst.GAMESTATE a) {
         _hasPlayed = true;
+        StopAllCoroutines();
         StartCoroutine(spawnDebris());
 
     }
