@@ -43,11 +43,11 @@ public class MergeDebris : MonoBehaviour
         }
 
         ++_collectedCount;
-        LTDescr factory = LeanTween.move(ga.gameObject, transform.position, mergeTweenDuration - UnityEngine.Random.Range(0f, 0.075f))
+        LTDescr tween = LeanTween.move(ga.gameObject, transform.position, mergeTweenDuration - UnityEngine.Random.Range(0f, 0.075f))
             .setEaseInSine()
             .setDelay(2.2f)
             .setOnComplete(ga.despawnItem);
-        _tweeners.Add(factory);
+        _tweeners.Add(tween);
 
         if (_tweenerId > 0)
         {

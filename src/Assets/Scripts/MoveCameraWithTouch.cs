@@ -8,7 +8,7 @@ public class MoveCameraWithTouch : MonoBehaviour
 {
     public float minOrthSize = 45f;
     public float maxOrthSize = 150f;
-    CameraBoundary _bbc;
+    CameraBoundary _boundary;
     Transform _target;
     bool _shouldShake;
     private int _tweenId = -1;
@@ -17,7 +17,7 @@ public class MoveCameraWithTouch : MonoBehaviour
         SpriteRenderer sr = GameObject.Find("BackgroundSpace").GetComponent<SpriteRenderer>();
         CameraBoundary.setBackgroundSize(sr.size.x, sr.size.y);
         _target = GameObject.Find("PlayerUFO").transform;
-        _bbc = GetComponent<CameraBoundary>();
+        _boundary = GetComponent<CameraBoundary>();
     }
 
     void Start()
@@ -71,16 +71,16 @@ public class MoveCameraWithTouch : MonoBehaviour
         {
             LeanTween.cancel(_tweenId);
         }
-        this._tweenId = LeanTween.value(CameraBoundary.mainCam.orthographicSize, this.minOrthSize, 1.5f).setEaseInSine().setOnUpdate(orthSizeUpdate).setOnComplete(_bbc.setBoundariesForCam).id;
+        this._tweenId = LeanTween.value(CameraBoundary.mainCam.orthographicSize, this.minOrthSize, 1.5f).setEaseInSine().setOnUpdate(orthSizeUpdate).setOnComplete(_boundary.setBoundariesForCam).id;
     }
 
     private void orthSizeUpdate(float val)
     {
         CameraBoundary.mainCam.orthographicSize = val;
-        _bbc.setBoundariesForCam();
+        _boundary.setBoundariesForCam();
     }
 
-    public void resizeOrthSize(float newG, float duration = 2f)
+    public void resizeOrthSize(float newSize, float duration = 2f)
     {
         if (!GameStateChecker.isStatePlay(new Unit()))
         {
@@ -88,14 +88,14 @@ public class MoveCameraWithTouch : MonoBehaviour
         }
         LeanTween.cancel(CameraBoundary.mainCam.gameObject);
         LeanTween
-            .value(CameraBoundary.mainCam.gameObject, CameraBoundary.mainCam.orthographicSize, newG, duration)
+            .value(CameraBoundary.mainCam.gameObject, CameraBoundary.mainCam.orthographicSize, newSize, duration)
             .setEaseOutExpo()
             .setIgnoreTimeScale(true)
             .setOnUpdate(orthSizeUpdate);
     }
 
 
-    public void resizeOrthSizeSine(float newG, float duration = 2f)
+    public void resizeOrthSizeSine(float newSize, float duration = 2f)
     {
         if (!GameStateChecker.isStatePlay(new Unit()))
         {
@@ -103,7 +103,7 @@ public class MoveCameraWithTouch : MonoBehaviour
         }
         LeanTween.cancel(CameraBoundary.mainCam.gameObject);
         LeanTween
-            .value(CameraBoundary.mainCam.gameObject, CameraBoundary.mainCam.orthographicSize, newG, duration)
+            .value(CameraBoundary.mainCam.gameObject, CameraBoundary.mainCam.orthographicSize, newSize, duration)
             .setEaseOutCubic()
             .setIgnoreTimeScale(true)
             .setOnUpdate(orthSizeUpdate);
@@ -122,7 +122,7 @@ public class MoveCameraWithTouch : MonoBehaviour
             }
 
             target = Vector3.Lerp(transform.position, target, Time.unscaledDeltaTime * 9);
-            _bbc.clampToBoundary(ref target, true);
+            _boundary.clampToBoundary(ref target, true);
         }
         else
         {

@@ -6,11 +6,11 @@ public class ShockwaveEffect : MonoBehaviour {
     int _radiusTweener;
     float _expectedDuration = 3.25f; // check when adjusting radius, duration, start speed , linear speed 
     float _radius = 1f;
-    SpriteRenderer[] _wololo;
+    SpriteRenderer[] _rings;
     // Use this for initialization
     void Awake () {
         _particleSystem = this.GetComponent<ParticleSystem> ();
-        _wololo = this.GetComponentsInChildren<SpriteRenderer> ();
+        _rings = this.GetComponentsInChildren<SpriteRenderer> ();
     }
     void Start () {
         setEffectDuration (_expectedDuration);
@@ -33,23 +33,23 @@ public class ShockwaveEffect : MonoBehaviour {
         LeanTween.cancel (_radiusTweener);
         _radiusTweener = LeanTween.value (_radius, 0.1f, _expectedDuration).setEaseOutSine ().setOnUpdate (setRadiusOnComponents).setOnComplete (onEffectComplete).id;
 
-        for (int i = 0; i < _wololo.Length; i++) {
-            LeanTween.cancel (_wololo[i].gameObject);
-            _wololo[i].transform.localScale = Vector3.zero;
-            _wololo[i].enabled = true;
-            _wololo[i].color = new Color (1f, 1f, 1f, 0f);
-            var revs = 1.45f - (i * 0.25f);
-            LeanTween.scale (_wololo[i].gameObject, new Vector3 (revs, revs, revs), 1f).setEaseOutSine ().setDelay (0.15f + (i * 0.14f));
-            LeanTween.alpha (_wololo[i].gameObject, 0.25f, 0.5f).setDelay (0.15f + (i * 0.14f));
-            LeanTween.alpha (_wololo[i].gameObject, 0f, 0.5f).setDelay (0.65f + (i * 0.14f));
+        for (int i = 0; i < _rings.Length; i++) {
+            LeanTween.cancel (_rings[i].gameObject);
+            _rings[i].transform.localScale = Vector3.zero;
+            _rings[i].enabled = true;
+            _rings[i].color = new Color (1f, 1f, 1f, 0f);
+            var ringScale = 1.45f - (i * 0.25f);
+            LeanTween.scale (_rings[i].gameObject, new Vector3 (ringScale, ringScale, ringScale), 1f).setEaseOutSine ().setDelay (0.15f + (i * 0.14f));
+            LeanTween.alpha (_rings[i].gameObject, 0.25f, 0.5f).setDelay (0.15f + (i * 0.14f));
+            LeanTween.alpha (_rings[i].gameObject, 0f, 0.5f).setDelay (0.65f + (i * 0.14f));
         }
 
     }
     void OnDisable () {
         LeanTween.cancel (_radiusTweener);
         LeanTween.cancel (this.gameObject);
-        for (int i = 0; i < _wololo.Length; i++) {
-            LeanTween.cancel (_wololo[i].gameObject);
+        for (int i = 0; i < _rings.Length; i++) {
+            LeanTween.cancel (_rings[i].gameObject);
         }
     }
     void onEffectComplete () {

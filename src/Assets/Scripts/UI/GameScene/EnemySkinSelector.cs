@@ -27,14 +27,14 @@ public class EnemySkinSelector : MonoBehaviour, ISkinIndexRetrievable {
                 _coreForSkin0.SetActive (false);
                 _target.color = Color.white;
             }
-            SkinLoader.SKIN skinUnlocked = SkinLoader.skinArray[_skinIndex];
-            _target.sprite = SpriteManager.instance.getSkin (skinUnlocked.spriteName);
+            SkinLoader.SKIN skin = SkinLoader.skinArray[_skinIndex];
+            _target.sprite = SpriteManager.instance.getSkin (skin.spriteName);
             _sc.hasSpecialPlanets (_skinIndex, true);
         } else {
             _coreForSkin0.SetActive (true);
             _target.color = _cb.signatureColor;
-            SkinLoader.SKIN skinUnlocked = SkinLoader.skinArray[0];
-            _target.sprite = SpriteManager.instance.getSkin (skinUnlocked.spriteName);
+            SkinLoader.SKIN skin = SkinLoader.skinArray[0];
+            _target.sprite = SpriteManager.instance.getSkin (skin.spriteName);
             _sc.hasSpecialPlanets (0, true);
         }
     }

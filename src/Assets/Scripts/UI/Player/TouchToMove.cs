@@ -92,13 +92,13 @@ public class TouchToMove : MonoBehaviour {
     private void touchToMove (LeanFinger finger) {
         if (!finger.IsOverGui) {
             // track current gesture
-            Vector2 gApplied = finger.ScreenPosition - _touchBeganPos;
+            Vector2 gesture = finger.ScreenPosition - _touchBeganPos;
 
             // dont record small gesture
-            if (gApplied.magnitude > 30) _moveToDest.setDest ((Vector2) transform.position + gApplied);
+            if (gesture.magnitude > 30) _moveToDest.setDest ((Vector2) transform.position + gesture);
 
             // cap 'touch point' on the touch area boundary
-            _touchPoint.anchoredPosition = Vector2.ClampMagnitude (gApplied * 0.5f, 175);
+            _touchPoint.anchoredPosition = Vector2.ClampMagnitude (gesture * 0.5f, 175);
         }
 
     }
