@@ -25,7 +25,7 @@ public class MassTracker : MonoBehaviour
 
         for (int x = 0; x < _availableScoreDisplay.Count; x++)
         {
-            if ((_availableScoreDisplay[x] as PlayerScoreDisplay) != null)
+            if (_availableScoreDisplay[x] is PlayerScoreDisplay)
             {
                 _playerScoreDisplay = _availableScoreDisplay[x];
                 _availableScoreDisplay.RemoveAt(x);
@@ -41,7 +41,7 @@ public class MassTracker : MonoBehaviour
     private void updateLeaderboard(DictionaryReplaceEvent<CharacterBehaviour, int> dre)
     {
         List<KeyValuePair<CharacterBehaviour, int>> output = _massDictionary.ToList();
-        output.Sort((KeyValuePair<CharacterBehaviour, int> a, KeyValuePair<CharacterBehaviour, int> b) => { return b.Value - a.Value; });
+        output.Sort((a, b) => b.Value - a.Value);
         int activeDisplays = Mathf.Min(_availableScoreDisplay.Count, output.Count);
         for (int x = 0; x < 3; x++)
         {
@@ -106,7 +106,7 @@ public class MassTracker : MonoBehaviour
         }
 
         this._firstPlaceCrown.gameObject.SetActive(false);
-        GameManager.addGameStateListener(this.followFirstPlace, (AppConst.GAMESTATE state) => AppConst.GAMESTATE.PLAY == state).AddTo(this.gameObject);
+        GameManager.addGameStateListener(this.followFirstPlace, state => AppConst.GAMESTATE.PLAY == state).AddTo(this.gameObject);
     }
 
     private void followFirstPlace(AppConst.GAMESTATE a)
@@ -159,7 +159,7 @@ public class MassTracker : MonoBehaviour
 
     public List<KeyValuePair<CharacterBehaviour, int>> getSortedList()
     {
-        return (_resultDisplay);
+        return _resultDisplay;
     }
 
     public void fillEmptyWithSurvivors()

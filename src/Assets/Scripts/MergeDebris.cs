@@ -69,7 +69,7 @@ public class MergeDebris : MonoBehaviour
         FillDebrisRadial fillDebrisRadial = GetComponentInChildren<FillDebrisRadial>();
         if (fillDebrisRadial != null)
         {
-            fillDebrisRadial.setProgress((float)_collectedCount / (float)mergeThreshold);
+            fillDebrisRadial.setProgress((float)_collectedCount / mergeThreshold);
         }
 
     }

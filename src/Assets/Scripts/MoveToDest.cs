@@ -40,7 +40,7 @@ public class MoveToDest : MonoBehaviour
     IEnumerator moveToPosition()
     {
         // keep track of the destination
-        this._dest = (Vector2) this.transform.position;
+        this._dest = this.transform.position;
         for (;;)
         {
             // clamp it, done every frame due to the possibility screen resolution
@@ -48,7 +48,7 @@ public class MoveToDest : MonoBehaviour
             this._dest.x = Mathf.Clamp(this._dest.x, -CameraBoundary.halfBgWidth, CameraBoundary.halfBgWidth);
             this._dest.y = Mathf.Clamp(this._dest.y, -CameraBoundary.halfBgHeight, CameraBoundary.halfBgHeight);
             
-            Vector2 pos2D = (Vector2) this.transform.position;
+            Vector2 pos2D = this.transform.position;
             Vector2 direction = _dest - pos2D;
             transform.position =  Vector3.Lerp(this.transform.position, this._dest, Time.deltaTime * _speedMod);
             arrowRotateTowardsDirection(direction);

@@ -19,8 +19,7 @@ public class PlayTimer : MonoBehaviour {
     }
 
     private void setText (int remaining) {
-        string str = string.Intern (string.Format ("{0}", remaining.ToString ()));
-        _text.text = str;
+        _text.text = string.Intern (remaining.ToString ());
         float gapBetweenVector = 1;
         if (remaining < 10) {
             float x = remaining / 10f;
@@ -40,8 +39,7 @@ public class PlayTimer : MonoBehaviour {
             gameObject.SetActive (true);
         }
 
-        IObservable<long> state_check_timer = Observable.Interval (TimeSpan.FromSeconds (1)).Where (GameStateChecker.isStatePlay);
-        state_check_timer.Take (60).Subscribe (changeTimer, resetSpeedAndToClear).AddTo (gameObject);
+        Observable.Interval (TimeSpan.FromSeconds (1)).Where (GameStateChecker.isStatePlay).Take (60).Subscribe (changeTimer, resetSpeedAndToClear).AddTo (gameObject);
     }
 
     private void changeTimer (long elapsedSeconds) {

@@ -42,7 +42,7 @@ public class PlayerBehaviour : CharacterBehaviour {
     }
 
     private void intensifyBGM (AppConst.GAMESTATE a) {
-        (Observable.Timer (System.TimeSpan.FromSeconds (60)).TakeWhile (GameStateChecker.isStatePlay)).Subscribe (fixedCamSize).AddTo (gameObject);
+        Observable.Timer (System.TimeSpan.FromSeconds (60)).TakeWhile (GameStateChecker.isStatePlay).Subscribe (fixedCamSize).AddTo (gameObject);
     }
 
     private void fixedCamSize (long a) {

@@ -101,7 +101,7 @@ public static class CurrencyManager {
     public static float getProgressInNumber()
     {
         if (coin <= 0 &&  goal <= 0) return 0f;
-        return (float)coin / (float)goal;
+        return (float)coin / goal;
     }
 
 
