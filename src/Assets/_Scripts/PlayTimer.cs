@@ -57,7 +57,7 @@ public class PlayTimer : MonoBehaviour {
 
     private System.Collections.IEnumerator pingpongCoroutine () {
         while (true) {
-            LeanTween.scale (gameObject, new Vector3 (1.2f, 1.2f, 1.2f), 0.07f).setLoopPingPong (1);
+            LeanTween.scale (gameObject, _toScale, 0.07f).setLoopPingPong (1);
             yield return SomeUtils.waitForSeconds (0.38f);
         }
     }
