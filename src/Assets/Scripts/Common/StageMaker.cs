@@ -68,9 +68,9 @@ public class StageMaker : MonoBehaviour {
 IEnumerator spawnDebris() {
 
 	while(true) {
-		GameObject _debris = PoolManager.instance.getPrefab("Debris" + Random.Range(0,9));
+		GameObject debrisPrefab = PoolManager.instance.getPrefab("Debris" + Random.Range(0,9));
 		var deb = Lean.Pool.LeanPool.Spawn(
-			_debris, Random.insideUnitCircle * spawnRadius, Quaternion.Euler(0,0,Random.Range(-180f,180f))
+			debrisPrefab, Random.insideUnitCircle * spawnRadius, Quaternion.Euler(0,0,Random.Range(-180f,180f))
 			);
 			
 		LeanTween.cancel( deb.gameObject );
@@ -100,14 +100,14 @@ IEnumerator spawnDebris() {
     }
 
     GameObject spawnRandomDebris(Vector3? pos = null) {
-        Vector3 _pos;
+        Vector3 position;
         if (pos != null) {
-            _pos = (Vector3)pos;
+            position = (Vector3)pos;
         } else
-            _pos = new Vector3(Random.Range(-_bgSize.x, _bgSize.x), Random.Range(-_bgSize.y,_bgSize.y), 0);
-        GameObject _debris = PoolManager.instance.getPrefab("Debris" + Random.Range(0,9));
+            position = new Vector3(Random.Range(-_bgSize.x, _bgSize.x), Random.Range(-_bgSize.y,_bgSize.y), 0);
+        GameObject debrisPrefab = PoolManager.instance.getPrefab("Debris" + Random.Range(0,9));
 		var deb = Lean.Pool.LeanPool.Spawn(
-			_debris, _pos, Quaternion.Euler(0,0,Random.Range(-180f,180f))
+			debrisPrefab, position, Quaternion.Euler(0,0,Random.Range(-180f,180f))
 			);
         return deb;
     }
