@@ -37,7 +37,7 @@ public abstract class ProgressBase : GameTest
 public class ProgressTests : ProgressBase
 {
     [Fact]
-    public void job12_coins_enemyDeathPaysAndRanksUp()
+    public void coins_enemyDeathPaysAndRanksUp()
     {
         ObscuredPrefs.SetInt("gameCurrency", 74);
         bootAndPlay();
@@ -53,7 +53,7 @@ public class ProgressTests : ProgressBase
     }
 
     [Fact]
-    public void job13_achievements_firstBloodUnlocksSkinAndRoundResets()
+    public void achievements_firstBloodUnlocksSkinAndRoundResets()
     {
         bootAndPlay();
         AM.progressAchievement(9, 2);
@@ -68,7 +68,7 @@ public class ProgressTests : ProgressBase
     }
 
     [Fact]
-    public void job14_statistics_killsCoinsDebrisSaved()
+    public void statistics_killsCoinsDebrisSaved()
     {
         bootAndPlay();
         int debris = ObscuredPrefs.GetInt("Total Debris Collected", 0);
@@ -78,7 +78,7 @@ public class ProgressTests : ProgressBase
     }
 
     [Fact]
-    public void job15_skins_previewSelectAndEnemySkins()
+    public void skins_previewSelectAndEnemySkins()
     {
         PlayerPrefs.SetInt("totalDaysPlayed", 49);
         boot();
@@ -97,7 +97,7 @@ public class ProgressTests : ProgressBase
     }
 
     [Fact]
-    public void job16_names_enemiesFromListPlayerSaved()
+    public void names_enemiesFromListPlayerSaved()
     {
         boot();
         var names = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "first-names.txt")).Split("\r\n", StringSplitOptions.RemoveEmptyEntries);
@@ -107,7 +107,7 @@ public class ProgressTests : ProgressBase
     }
 
     [Fact]
-    public void job17_items_toggledAndResetOnClear()
+    public void items_toggledAndResetOnClear()
     {
         bootAndPlay();
         ItemActivator.toggleItem("morePlanet", true);
@@ -120,7 +120,7 @@ public class ProgressTests : ProgressBase
     }
 
     [Fact]
-    public void job18_settings_bgmToggleSavedAndQuitPopup()
+    public void settings_bgmToggleSavedAndQuitPopup()
     {
         boot();
         var icon = any<Image>("Icon");
@@ -135,7 +135,7 @@ public class ProgressTests : ProgressBase
     }
 
     [Fact]
-    public void job19_rewardedVideo_spinPanelPaysRoundCoinsAgain()
+    public void rewardedVideo_spinPanelPaysRoundCoinsAgain()
     {
         bootAndPlay();
         kill(enemy(1));
@@ -147,7 +147,7 @@ public class ProgressTests : ProgressBase
     }
 
     [Fact]
-    public void job20_purchase_boosterPackPaidRemovesAds()
+    public void purchase_boosterPackPaidRemovesAds()
     {
         boot();
         click("NoAds");
@@ -164,7 +164,7 @@ public class ProgressTests : ProgressBase
     }
 
     [Fact]
-    public void job21_analytics_fbInitOnceAndSkinUnlockLogged()
+    public void analytics_fbInitOnceAndSkinUnlockLogged()
     {
         typeof(FB).GetProperty("IsInitialized").SetValue(null, false);
         bootAndPlay();
@@ -178,7 +178,7 @@ public class ProgressTests : ProgressBase
     }
 
     [Fact]
-    public void job22_effects_fanfareOnWinAndParts()
+    public void effects_fanfareOnWinAndParts()
     {
         bootAndPlay();
         var go = new GameObject("Part", typeof(SpriteRenderer), typeof(ParticleSystem), typeof(ParticlePlayer), typeof(SpriteChange), typeof(ShrinkToVisible), typeof(PlanetData));

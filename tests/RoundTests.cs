@@ -33,7 +33,7 @@ public abstract class RoundTest : GameTest
 public class RoundTests : RoundTest
 {
     [Fact]
-    public void job01_boot_splashThenGame()
+    public void boot_splashThenGame()
     {
         AchievementManager.achievements = null;
         SkinLoader.skinArray = null;
@@ -57,7 +57,7 @@ public class RoundTests : RoundTest
     }
 
     [Fact]
-    public void job02_roundFlow_statesInOrder()
+    public void roundFlow_statesInOrder()
     {
         boot();
         var seen = new List<S>();
@@ -75,7 +75,7 @@ public class RoundTests : RoundTest
     }
 
     [Fact]
-    public void job03_stage_debrisSpawning()
+    public void stage_debrisSpawning()
     {
         boot();
         int n = activeDebris().Length;
@@ -98,7 +98,7 @@ public class RoundTests : RoundTest
     }
 
     [Fact]
-    public void job04_steering_dragMovesPlayer()
+    public void steering_dragMovesPlayer()
     {
         bootAndPlay();
         var p = player.transform;
@@ -121,7 +121,7 @@ public class RoundTests : RoundTest
     }
 
     [Fact]
-    public void job05_camera_followsAndZooms()
+    public void camera_followsAndZooms()
     {
         bootAndPlay();
         var cam = CameraBoundary.mainCam;
@@ -140,7 +140,7 @@ public class RoundTests : RoundTest
     }
 
     [Fact]
-    public void job06_merging_thirteenthDebrisMakesPlanet()
+    public void merging_thirteenthDebrisMakesPlanet()
     {
         bootAndPlay();
         var fill = player.transform.Find("DebrisFill").GetComponent<Image>();
@@ -154,7 +154,7 @@ public class RoundTests : RoundTest
     }
 
     [Fact]
-    public void job07_combat_planetKillsEnemy()
+    public void combat_planetKillsEnemy()
     {
         bootAndPlay();
         StandIn.Run(3f);
@@ -169,7 +169,7 @@ public class RoundTests : RoundTest
     }
 
     [Fact]
-    public void job08_playerDeath_killerShown()
+    public void playerDeath_killerShown()
     {
         bootAndPlay();
         StandIn.Run(3f);
@@ -185,7 +185,7 @@ public class RoundTests : RoundTest
     }
 
     [Fact]
-    public void job09_leaderboard_topThreeAndCrown()
+    public void leaderboard_topThreeAndCrown()
     {
         bootAndPlay();
         var crown = GameObject.Find("KingCrown").transform;
@@ -207,7 +207,7 @@ public class RoundTests : RoundTest
     }
 
     [Fact]
-    public void job10_arena_shrinksAndCloudKills()
+    public void arena_shrinksAndCloudKills()
     {
         bootAndPlay();
         float t0 = Time.time;
@@ -224,7 +224,7 @@ public class RoundTests : RoundTest
     }
 
     [Fact]
-    public void job11_timer_countsDown()
+    public void timer_countsDown()
     {
         boot();
         player.transform.position = new Vector3(0f, 8f, 0f);
